@@ -62,8 +62,8 @@ namespace Librato.Metrics.Sample
 
         private static void PostComputerStats(MetricsManager manager, int samplesToTake)
         {
-            var ramCounter = new System.Diagnostics.PerformanceCounter("Memory", "Available MBytes");
-            var cpuCounter = new System.Diagnostics.PerformanceCounter
+            using var ramCounter = new System.Diagnostics.PerformanceCounter("Memory", "Available MBytes");
+            using var cpuCounter = new System.Diagnostics.PerformanceCounter
             {
                 CategoryName = "Processor",
                 CounterName = "% Processor Time",
